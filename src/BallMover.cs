@@ -25,10 +25,13 @@ public class BallMover : MonoBehaviour
     public AudioSource a;
     public AudioSource b;
 
+    private void Start()
+    {
+        rb = GetComponent<Rigidbody>();
+    }
+
     public void StartGame()
     {
-        // rb is only assigned here, so FixedUpdate must not run MoveBall before StartGame has been
-        // called.
         rb = GetComponent<Rigidbody>();
         // Overwritten at once by ChooseRandomDirection; the normalized initial direction is never
         // the one used.
@@ -70,8 +73,7 @@ public class BallMover : MonoBehaviour
         {
             b.Play();
             Debug.Log("Goal for Player 1!");
-            // A GoalPost hit credits player 2's score, and GoalPost2 credits player 1.
-            player2Score++;
+            player1Score++;
             UpdateScoreUI();
             // The ball keeps moving through the goal for the 3 second delay before being reset.
             ResetBall();
@@ -81,7 +83,7 @@ public class BallMover : MonoBehaviour
             b.Play();
             Debug.Log("Goal for Player 2!");
 
-            player1Score++;
+            player2Score++;
             UpdateScoreUI();
             ResetBall();
         }

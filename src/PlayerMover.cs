@@ -27,8 +27,8 @@ public class PlayerMover : MonoBehaviour
     }
     void Update()
     {
-        // When isPlayer is false the paddle reads keys; when true it follows the ball.
-        if(!isPlayer)
+        // When isPlayer is true the paddle reads keys; when false it follows the ball.
+        if(isPlayer)
         {
             MoveByPlayer();
             return;
