@@ -16,11 +16,7 @@ public static class Program
             Console.WriteLine("usage: dotnet run --project example -- 1|2   (1: against the computer, 2: two players)");
             return;
         }
-        FillBuildList();
-        SceneManager.LoadScene(0);
-        var menu = Object.FindObjectsOfType<StareTheGamw>()[0];
-        if (args[0] == "1") menu.LoadScene1(); else menu.LoadScene2();
-        Engine.Step();
+        Open(args[0] == "1" ? 1 : 2);
         Object.FindObjectsOfType<Starter>()[0].StartCountDown();
         var ball = Object.FindObjectsOfType<BallMover>()[0];
         var paddles = Object.FindObjectsOfType<PlayerMover>();
@@ -37,7 +33,17 @@ public static class Program
         }
     }
 
-    public static void FillBuildList()
+    /// <summary>Loads the menu, presses its button for scene 1 or 2, and runs one step so that Start runs.</summary>
+    public static void Open(int scene)
+    {
+        FillBuildList();
+        SceneManager.LoadScene(0);
+        var menu = Object.FindObjectsOfType<StareTheGamw>()[0];
+        if (scene == 1) menu.LoadScene1(); else menu.LoadScene2();
+        Engine.Step();
+    }
+
+    static void FillBuildList()
     {
         SceneManager.buildList.Clear();
         SceneManager.buildList.Add(() => new GameObject("Menu").AddComponent<StareTheGamw>());

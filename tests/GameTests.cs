@@ -13,12 +13,8 @@ public class GameTests
 {
     static PlayerMover[] Open(int scene)
     {
-        Program.FillBuildList();
         Input.held.Clear();
-        SceneManager.LoadScene(0);
-        var menu = Object.FindObjectsOfType<StareTheGamw>()[0];
-        if (scene == 1) menu.LoadScene1(); else menu.LoadScene2();
-        Steps(1);
+        Program.Open(scene);
         return Object.FindObjectsOfType<PlayerMover>();
     }
 
