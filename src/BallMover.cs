@@ -68,7 +68,8 @@ public class BallMover : MonoBehaviour
             bounceDirection.x = Mathf.Sign(bounceDirection.x) * Mathf.Max(Mathf.Abs(bounceDirection.x), minDirection);
             bounceDirection.z = Mathf.Sign(bounceDirection.z) * Mathf.Max(Mathf.Abs(bounceDirection.z), minDirection);
 
-            currentDirection = bounceDirection; }
+            currentDirection = bounceDirection;
+        }
         else if (other.CompareTag("GoalPost"))
         {
             b.Play();
