@@ -1,11 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// Rigidbody velocity is set every Update, and Lerp by smoothTime moves 10% of the gap per
+/// frame, so easing depends on frame rate.
+/// </summary>
 public class PlayerMover : MonoBehaviour
 {
-    /// <summary>
-    /// Rigidbody velocity is set every Update, and Lerp by smoothTime moves 10% of the gap per
-    /// frame, so easing depends on frame rate.
-    /// </summary>
     public float speed = 10f;
     public float smoothTime = 0.1f;
     public float minZ = -5f; 
